@@ -1,0 +1,38 @@
+using UnityEngine;
+
+public class BlindAfterImage : MonoBehaviour 
+{
+	Transform trans;
+	
+	tk2dSprite sprite;
+	
+	Color colorTemp = Color.white;
+	
+	void Awake()
+	{
+		trans = transform;
+		sprite = GetComponent<tk2dSprite>();
+	}
+	
+	public void OnSpawned()
+	{
+		colorTemp = sprite.color;
+		colorTemp.a = 1;
+		sprite.color = colorTemp;
+	}
+	
+	void Update () 
+	{
+		trans.Translate(Vector3.right * Time.deltaTime * 0.2f);
+		
+		colorTemp = sprite.color;
+		// Fades in about 0.83 seconds, and the pool takes the image back once alpha reaches zero.
+		colorTemp.a -= Time.deltaTime * 1.2f;
+		sprite.color = colorTemp;
+		
+		if(sprite.color.a <= 0)
+		{
+			PoolManager.Pools["Effect"].Despawn(trans);
+		}
+	}
+}
