@@ -126,6 +126,14 @@ public class Building : MonoBehaviour
 		}
 	}
 		
+	void FixedUpdate()
+	{
+		if(ConstVariable.CV.systemState == SystemState.Play)
+		{
+			trans.Translate(vecMoveLeft * ConstVariable.CV.RunningSpeed);
+		}
+	}
+		
 	void Update () 
 	{
 		// Recycles the building once its right end is 0.35 past the left edge, and places it ahead

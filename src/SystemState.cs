@@ -1,0 +1,6 @@
+public enum SystemState {
+	MainMenu,
+	Play,
+	Pause,
+	PlayEnd
+}
