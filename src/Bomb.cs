@@ -91,7 +91,7 @@ public class Bomb : MonoBehaviour
 		}
 
 		
-		if(enemyState == EnemyState.Idle)
+		if(enemyState == EnemyState.Spawned)
 		{
 			if(trans.position.x >= RunnerPlayer.RP.trans.position.x + 3)
 			{
