@@ -266,7 +266,6 @@ public static class Scene
 		frontGo.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		frontGo.AddComponent<tk2dSprite>().spriteNames = new[] { "BgFront0", "BgFront1" };
 		frontGo.AddComponent<BGObjectFront>();
-		// Its basis sits a maximal gap left of the manager, so the first object comes in off screen.
 		Manager("BGFront", bg, halfWidth + 3.5f, -0.3f, -1f, halfWidth - 2.51f, 3f, 6f, -0.2f, 0.2f, frontGo.transform).IsBgFront = true;
 
 		var trees = Obj("BgTreeManager", bg, right, -0.1f, 4f).AddComponent<BgTreeManager>();
