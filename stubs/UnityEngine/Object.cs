@@ -174,8 +174,10 @@ namespace UnityEngine
 			return Engine.objects.Find(o => o.tag == tag && o.activeCached);
 		}
 
+		/// <summary>To the scripts of this object, when it is active.</summary>
 		public void SendMessage(string methodName, object value = null)
 		{
+			if (!activeCached) return;
 			foreach (Component c in components.ToArray())
 				if (c is MonoBehaviour mb) Engine.Send(mb, methodName, value);
 		}
@@ -183,7 +185,6 @@ namespace UnityEngine
 		/// <summary>To this object and its active children.</summary>
 		public void BroadcastMessage(string methodName, object value = null)
 		{
-			if (!activeCached) return;
 			SendMessage(methodName, value);
 			foreach (Transform child in transform.children.ToArray())
 				child.gameObject.BroadcastMessage(methodName, value);

@@ -38,7 +38,7 @@ namespace UnityEngine
 		/// <summary>Another fixed step, as long as the accumulated scaled time allows.</summary>
 		internal static bool NextFixedStep()
 		{
-			if (fixedLeft < fixedDeltaTime - 1e-7 || timeScale == 0f) return false;
+			if (fixedLeft < fixedDeltaTime - 1e-7) return false;
 			fixedLeft -= fixedDeltaTime;
 			deltaTime = fixedDeltaTime;
 			return true;
