@@ -12,28 +12,44 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	/// <summary>The scene's buttons, each calling its target as the button would.</summary>
-	static readonly Dictionary<string, Action> buttons = new Dictionary<string, Action>
+	static ConstVariable CV => ConstVariable.CV;
+
+	/// <summary>
+	/// The scene's buttons: the sprite a touch has to hit, on the panel that holds it, and the
+	/// call the button makes.
+	/// </summary>
+	static readonly Dictionary<string, (Func<Transform> sprite, Action press)> buttons = new Dictionary<string, (Func<Transform>, Action)>
 	{
-		{ "play", () => ConstVariable.CV.SetMainMenuToPlay() },
-		{ "pause", () => ConstVariable.CV.SetPause() },
-		{ "credit", () => ConstVariable.CV.CreditButtonUp() },
-		{ "credit-close", () => ConstVariable.CV.scriptCredit.ClosePopUp() },
-		{ "quit-yes", () => ConstVariable.CV.scriptQuit.ClosePopUpAndQuit() },
-		{ "quit-no", () => ConstVariable.CV.scriptQuit.ClosePopUp() },
-		{ "rate-yes", () => ConstVariable.CV.scriptRating.ClosePopUpAndRate() },
-		{ "rate-no", () => ConstVariable.CV.scriptRating.ClosePopUp() },
-		{ "facebook", () => ConstVariable.CV.OpenFacebook() },
-		{ "twitter", () => ConstVariable.CV.OpenTwitter() },
-		{ "home", () => { ConstVariable.CV.GameOverScreenButtonDown(); ConstVariable.CV.HomeButtonUp(); } },
-		{ "go-facebook", () => { ConstVariable.CV.GameOverScreenButtonDown(); ConstVariable.CV.FacebookButtonUp(); } },
-		{ "go-twitter", () => { ConstVariable.CV.GameOverScreenButtonDown(); ConstVariable.CV.TwitterButtonUp(); } },
-		{ "leaderboard", () => { ConstVariable.CV.GameOverScreenButtonDown(); ConstVariable.CV.LeaderboardButtonUp(); } },
-		{ "sound", () => SoundManager.SM.SetSoundOnOff() },
-		{ "music", () => SoundManager.SM.SetMusicOnOff() },
-		{ "bgm", () => SoundManager.SM.SetBgmOnOff() },
-		{ "music-pause", () => SoundManager.SM.SetPauseOnOff() },
+		{ "play", (() => Child(CV.menubar, "PlayButton"), () => CV.SetMainMenuToPlay()) },
+		{ "pause", (() => Child(CV.pauseButton, "PauseButton"), () => CV.SetPause()) },
+		{ "credit", (() => Child(CV.menubar, "CreditButton"), () => CV.CreditButtonUp()) },
+		{ "credit-close", (() => CV.scriptCredit.sprite.transform, () => CV.scriptCredit.ClosePopUp()) },
+		{ "quit-yes", (() => CV.scriptQuit.transYesButton, () => CV.scriptQuit.ClosePopUpAndQuit()) },
+		{ "quit-no", (() => CV.scriptQuit.transNoButton, () => CV.scriptQuit.ClosePopUp()) },
+		{ "rate-yes", (() => CV.scriptRating.transYesButton, () => CV.scriptRating.ClosePopUpAndRate()) },
+		{ "rate-no", (() => CV.scriptRating.transNoButton, () => CV.scriptRating.ClosePopUp()) },
+		{ "facebook", (() => Child(CV.menubar, "FacebookButton"), () => CV.OpenFacebook()) },
+		{ "twitter", (() => Child(CV.menubar, "TwitterButton"), () => CV.OpenTwitter()) },
+		{ "home", (() => Child(CV.goPopup, "HomeButton"), () => { CV.GameOverScreenButtonDown(); CV.HomeButtonUp(); }) },
+		{ "go-facebook", (() => Child(CV.goPopup, "FacebookButton"), () => { CV.GameOverScreenButtonDown(); CV.FacebookButtonUp(); }) },
+		{ "go-twitter", (() => Child(CV.goPopup, "TwitterButton"), () => { CV.GameOverScreenButtonDown(); CV.TwitterButtonUp(); }) },
+		{ "leaderboard", (() => Child(CV.goPopup, "LeaderboardButton"), () => { CV.GameOverScreenButtonDown(); CV.LeaderboardButtonUp(); }) },
+		{ "sound", (() => Child(CV.menubar, "SoundButton"), () => SoundManager.SM.SetSoundOnOff()) },
+		{ "music", (() => Child(CV.menubar, "MusicButton"), () => SoundManager.SM.SetMusicOnOff()) },
+		{ "bgm", (() => Child(CV.menubar, "BgmButton"), () => SoundManager.SM.SetBgmOnOff()) },
+		{ "music-pause", (() => Child(CV.menubar, "MusicPauseButton"), () => SoundManager.SM.SetPauseOnOff()) },
 	};
+
+	static Transform Child(Transform panel, string name)
+	{
+		return panel.GetComponentsInChildren<Transform>(true).First(t => t.name == name);
+	}
+
+	/// <summary>Active in the hierarchy and not moved off, with its panel, to x = -10000.</summary>
+	static bool OnScreen(Transform t)
+	{
+		return t.gameObject.active && t.position.x > -5000f;
+	}
 
 	public static int Main(string[] args)
 	{
@@ -77,7 +93,8 @@ public static class Program
 
 	/// <summary>
 	/// Runs one command line and returns what it prints: the status line, or one line naming an
-	/// unknown command or button (which changes nothing). A blank line prints nothing.
+	/// unknown command or button, or a button not on screen (which changes nothing). A blank line
+	/// prints nothing.
 	/// </summary>
 	public static string Run(string line)
 	{
@@ -89,6 +106,8 @@ public static class Program
 			Host.Tap();
 		else if (words[0] == "esc" && words.Length == 1)
 			Host.Key(KeyCode.Escape);
+		else if (words[0] == "background" && words.Length == 1)
+			Host.Background();
 		else if (words[0] == "wait" && words.Length == 2)
 		{
 			float seconds;
@@ -99,10 +118,12 @@ public static class Program
 		}
 		else if (words[0] == "press")
 		{
-			Action press;
-			if (words.Length != 2 || !buttons.TryGetValue(words[1], out press))
+			(Func<Transform> sprite, Action press) button;
+			if (words.Length != 2 || !buttons.TryGetValue(words[1], out button))
 				return "unknown button: " + string.Join(" ", words.Skip(1));
-			press();
+			if (!OnScreen(button.sprite()))
+				return "not on screen: " + words[1];
+			button.press();
 		}
 		else
 			return "unknown command: " + line.Trim();
@@ -113,7 +134,9 @@ public static class Program
 
 	/// <summary>
 	/// Game time, state, score, best, combo/max combo, player position, running speed and the
-	/// active objects of each pool counted by name.
+	/// roofs; the HUD parts and popups on screen and the music; the objects of pool "Pool" with
+	/// their x relative to the player and their y, nearest first, and the other pools' active
+	/// objects counted by name.
 	/// </summary>
 	public static string Status()
 	{
@@ -121,17 +144,43 @@ public static class Program
 		Vector3 p = RunnerPlayer.RP.transform.position;
 		var sb = new StringBuilder();
 		sb.AppendFormat(CultureInfo.InvariantCulture,
-			"t={0:F2} state={1} score={2} best={3} combo={4}/{5} player=({6:F2},{7:F2}) speed={8:F2} |",
+			"t={0:F2} state={1} score={2} best={3} combo={4}/{5} player=({6:F2},{7:F2}) speed={8:F2} roofs=",
 			Time.time, cv.systemState, (int)cv.fscore, cv.highScore, cv.comboNum, cv.maxCombo, p.x, p.y, cv.RunningSpeed);
+		// Where the ground ray finds each roof: its collider's top and edges.
+		foreach (Building b in new[] { cv.seq1Script, cv.seq2Script })
+		{
+			var box = (BoxCollider)b.collider;
+			Vector3 c = b.transform.position + box.center;
+			sb.AppendFormat(CultureInfo.InvariantCulture, "{0}({1}..{2} at {3:F2}) ", b.name,
+				Signed(c.x - box.size.x / 2f - p.x), Signed(c.x + box.size.x / 2f - p.x), c.y + box.size.y / 2f - Building.colliderOffsetY);
+		}
+
+		Transform[] hud = { cv.title, cv.menubar, cv.pauseButton, cv.pauseScreen, cv.scoreDisplay, cv.combo, cv.goPopup,
+			cv.scriptCredit.transform, cv.scriptQuit.transform, cv.scriptRating.transform };
+		string shown = string.Join(",", hud.Where(OnScreen).Select(t => t.name));
+		sb.Append("| screen=").Append(shown.Length > 0 ? shown : "none");
+		AudioSource bgm = SoundManager.SM.BGM;
+		sb.AppendFormat(CultureInfo.InvariantCulture, " music={0} playing={1} volume={2:F2} mute={3} listener={4:F2} |",
+			bgm.clip.name, bgm.isPlaying ? "yes" : "no", bgm.volume, bgm.mute ? "yes" : "no", AudioListener.volume);
+
 		var pools = new List<string>();
 		foreach (KeyValuePair<string, PoolManager.Pool> pool in PoolManager.Pools)
 		{
-			var counts = pool.Value.spawned.GroupBy(t => t.name).OrderBy(g => g.Key, StringComparer.Ordinal)
-				.Select(g => g.Key + " x" + g.Count()).ToList();
-			if (counts.Count > 0)
-				pools.Add(pool.Key + ": " + string.Join(", ", counts));
+			List<string> items = pool.Key == "Pool"
+				? pool.Value.spawned.OrderBy(t => Math.Abs(t.position.x - p.x))
+					.Select(t => string.Format(CultureInfo.InvariantCulture, "{0}({1},{2:F2})", t.name, Signed(t.position.x - p.x), t.position.y)).ToList()
+				: pool.Value.spawned.GroupBy(t => t.name).OrderBy(g => g.Key, StringComparer.Ordinal)
+					.Select(g => g.Key + " x" + g.Count()).ToList();
+			if (items.Count > 0)
+				pools.Add(pool.Key + ": " + string.Join(", ", items));
 		}
 		sb.Append(pools.Count > 0 ? " " + string.Join("; ", pools) : " no pooled objects");
 		return sb.ToString();
+	}
+
+	static string Signed(float x)
+	{
+		// Rounded first, and with + 0, so that a small negative prints as +0.00.
+		return (Math.Round(x, 2) + 0.0).ToString("+0.00;-0.00", CultureInfo.InvariantCulture);
 	}
 }

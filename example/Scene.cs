@@ -172,7 +172,7 @@ public static class Scene
 		Transform ui = Obj("UI", null, 0f, 0.5f, -5f).transform;
 		Transform title = Hud("Title", ui, 0f, "Title");
 		Transform menubar = Hud("MenuBar", ui, 0f, "PlayButton", "CreditButton", "FacebookButton", "TwitterButton",
-			"SoundButton", "MusicButton");
+			"SoundButton", "MusicButton", "BgmButton", "MusicPauseButton");
 		Transform pauseButton = Hud("PauseButton", ui, -10000f, "PauseButton");
 		Transform pauseScreen = Hud("PauseScreen", ui, -10000f, "PauseScreen");
 		Transform pauseScreenBack = Hud("PauseScreenBack", ui, 0f, "PauseScreenBack");

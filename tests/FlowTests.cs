@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -268,20 +267,32 @@ public class FlowTests
 	}
 
 	[Fact]
-	public void ApplicationPausePausesOnlyFromPlay()
+	public void BackgroundPausesOnlyFromPlay()
 	{
-		MethodInfo appPause = typeof(ConstVariable).GetMethod("OnApplicationPause", BindingFlags.Instance | BindingFlags.NonPublic);
 		Game.Launch(1);
-		appPause.Invoke(CV, new object[] { true });
+		Game.Do("background");
 		Assert.Equal(SystemState.MainMenu, CV.systemState);
 		Game.Do("press play");
-		appPause.Invoke(CV, new object[] { false });
-		Assert.Equal(SystemState.Play, CV.systemState);
-		appPause.Invoke(CV, new object[] { true });
+		Game.Do("background");
 		Assert.Equal(SystemState.Pause, CV.systemState);
-		appPause.Invoke(CV, new object[] { true });
+		Game.Do("background"); // a paused game is not toggled back
 		Assert.Equal(SystemState.Pause, CV.systemState);
 		Assert.Equal(0f, Time.timeScale);
+	}
+
+	[Fact]
+	public void ButtonsPressOnlyWhenOnScreen()
+	{
+		Assert.Contains("screen=Title,MenuBar music=", Game.Launch(1));
+		Assert.Equal("not on screen: rate-yes", Game.Do("press rate-yes"));
+		Assert.Equal(1, PlayerPrefs.GetInt("PlayNum"));
+		Game.Do("press play");
+		Game.Do("wait 1");
+		Assert.Equal("not on screen: play", Game.Do("press play"));
+		Assert.Equal("not on screen: home", Game.Do("press home"));
+		Assert.Equal(SystemState.Play, CV.systemState);
+		Assert.True(CV.fscore > 12f);
+		Assert.Contains("screen=PauseScreen,ScoreDisplay,Combo music=", Game.Do("press pause"));
 	}
 
 	[Fact]
