@@ -261,9 +261,7 @@ public static class Scene
 		cloud.relativeSpeed = 0.1f;
 		Manager("BGClouds", bg, right, 0.9f, 5f, left, 0.8f, 1.6f, 0f, 0.3f, cloudGo.transform).IsCloud = true;
 
-		// Faces left, so BGObjectFront's own-space speed carries it left.
 		GameObject frontGo = Prefab("FrontObject");
-		frontGo.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		frontGo.AddComponent<tk2dSprite>().spriteNames = new[] { "BgFront0", "BgFront1" };
 		frontGo.AddComponent<BGObjectFront>();
 		Manager("BGFront", bg, halfWidth + 3.5f, -0.3f, -1f, halfWidth - 2.51f, 3f, 6f, -0.2f, 0.2f, frontGo.transform).IsBgFront = true;

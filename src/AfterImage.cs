@@ -6,10 +6,12 @@ public class AfterImage : MonoBehaviour
     private bool isBloodyMode;
     public Color colorBlood = new Color(0.90625f, 0.22f, 0.22f, 0.80f);
     private Color colorTemp;
+    private Color colorNormal;
 
     private void Awake()
     {
         sprite = GetComponent<tk2dSprite>();
+        colorNormal = sprite.color;
     }
 
     // Use this for initialization
@@ -28,6 +30,10 @@ public class AfterImage : MonoBehaviour
             // Forces the start alpha to 0.80 even if colorBlood is edited in the Inspector.
             colorTemp.a = 0.80f;
             sprite.color = colorTemp;
+        }
+        else
+        {
+            sprite.color = colorNormal;
         }
     }
 

@@ -9,7 +9,7 @@ public class BGObjectFront : MonoBehaviour
 	private float OffsetX = -0.3f;
 	#endregion
 	
-	Vector3 vecSpeed = new Vector3(20.0f * 0.3f, 0.0f, 0.0f);
+	Vector3 vecSpeed = new Vector3(-20.0f * 0.3f, 0.0f, 0.0f);
 	
 	void Awake()
 	{

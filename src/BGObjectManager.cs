@@ -102,6 +102,14 @@ public class BGObjectManager : MonoBehaviour
 		
 		for (int i = 0; i < Prefab_BgObject.Length; i++) 
 		{
+			// A front object is despawned when the Play state is left; the chain then starts again
+			// from transBasis.
+			if(!lastObjectTrans[i].gameObject.active)
+			{
+				lastObjectTrans[i] = transBasis;
+				lastObjectWidth[i] = 0;
+			}
+			
 			// Spawns once the space between the last object's right edge and this manager reaches
 			// the chosen gap. Placement starts from that edge, not the manager, so spacing stays
 			// exact even when the check fires late.

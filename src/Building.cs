@@ -113,7 +113,7 @@ public class Building : MonoBehaviour
 			
 			// Placed after the other building, so that building must already have run Init.
 			tempVector.x = otherBuildingScript.trans.position.x + otherBuildingScript.width + 0.4f;
-			tempVector.y = 0.1f;
+			tempVector.y = 0.1f + colliderOffsetY;
 			tempVector.z = trans.position.z;
 			
 			trans.position = tempVector;

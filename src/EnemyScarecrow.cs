@@ -357,10 +357,6 @@ public class EnemyScarecrow : MonoBehaviour
 			temp = PoolManager.Pools[ "DiePiece" ].Spawn( Prefab_DiePieces[ 1 ], Center.position - Vector3.forward * 0.01f, Quaternion.identity );
 			temp.parent = trans.parent;
 		}
-	
-	// Despawning right away returns the object to the pool in this frame, so the timed fade in
-	// Update does not run after this call.
-	EnemyDespawn();
 	}
 
 	void PlayAnim(string animName)

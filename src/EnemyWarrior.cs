@@ -121,6 +121,11 @@ public class EnemyWarrior : MonoBehaviour
         if(enemyState == EnemyState.Die && Time.time - diedTime > 1f)
         {
             trans.parent = null;
+            tempComp =this.GetComponentInChildren<LightningEffect>();
+            if(tempComp != null)
+            {
+                tempComp.transform.parent = null;
+            }
             PoolManager.Pools["Pool"].Despawn(trans);
             return;
         }

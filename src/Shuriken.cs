@@ -124,9 +124,8 @@ public class Shuriken : MonoBehaviour
 		}
 		else if(stateIndex == 4) // Hit Out
 		{
-			// Removed only when outside both horizontally and vertically, so a star leaving one
-			// way keeps flying.
-			if((trans.position.x < -ConstVariable.halfWidth - 0.2f || trans.position.x > ConstVariable.halfWidth + 0.2f) && 
+			// Removed once outside horizontally or vertically.
+			if((trans.position.x < -ConstVariable.halfWidth - 0.2f || trans.position.x > ConstVariable.halfWidth + 0.2f) || 
 				(trans.position.y < -0.5f || trans.position.y > 2.5f))
 			{
 				PoolManager.Pools["Pool"].Despawn(trans);

@@ -29,8 +29,8 @@ public static class PoolManager
 		readonly Dictionary<Transform, Transform> prefabOf = new Dictionary<Transform, Transform>();
 
 		/// <summary>
-		/// Reuses a despawned instance of the prefab or else instantiates one; places it, turned by
-		/// rot from the prefab's own rotation, activates it and sends OnSpawned to it and its children.
+		/// Reuses a despawned instance of the prefab or else instantiates one; places it at pos and
+		/// rot, activates it and sends OnSpawned to it and its children.
 		/// </summary>
 		public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot)
 		{
@@ -39,11 +39,11 @@ public static class PoolManager
 			{
 				despawned.Remove(instance);
 				instance.position = pos;
-				instance.rotation = rot * prefab.rotation;
+				instance.rotation = rot;
 			}
 			else
 			{
-				instance = Object.Instantiate(prefab, pos, rot * prefab.rotation);
+				instance = Object.Instantiate(prefab, pos, rot);
 				prefabOf[instance] = prefab;
 			}
 			spawned.Add(instance);

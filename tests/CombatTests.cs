@@ -147,13 +147,19 @@ public class CombatTests
 		Host.Run(0.1f);
 		Assert.True(Player.y > y + 0.2f);
 		Assert.True(SM.Slash.isPlaying && SM.Jump.isPlaying && RunnerPlayer.RP.isComboOn);
-		// The scarecrow is cut down: blade, hit, a soul, pieces, its sound and (30 + 10) * 5.
-		Assert.False(crow.gameObject.active);
+		// The scarecrow is cut down: red, blade, hit, a soul, pieces, its sound and (30 + 10) * 5.
+		Assert.True(crow.gameObject.active && Anim(crow).color.g < 1f);
 		Assert.Equal(1, CV.comboNum);
 		Assert.InRange(CV.fscore - score, 200f, 203f);
 		Assert.Equal("200", PlusShown());
 		Assert.Equal(new[] { 1, 1, 1, 1, 2 }, new[] { Count("Effect", "EffectBlade"), Count("Effect", "EffectHit"),
 			Count("Effect", "BurningSoul"), Count("Sound", "SoundSlashEnemy"), PoolManager.Pools["DiePiece"].spawned.Count });
+		// It drifts right and fades, and is gone 1 s after the cut.
+		float x = crow.localPosition.x;
+		Host.Run(0.3f);
+		Assert.True(crow.localPosition.x > x + 0.1f && Anim(crow).color.a < 1f);
+		Host.Run(0.7f);
+		Assert.False(crow.gameObject.active);
 	}
 
 	[Fact]
@@ -217,7 +223,7 @@ public class CombatTests
 			Assert.True(crows[i].GetComponent<EnemyScarecrow>().colAttacked.enabled);
 			if (seen[i].clips.StartsWith(" Jump")) Assert.Matches("Surprise.*Mark", seen[i].sounds);
 			else { Assert.StartsWith(" In", seen[i].clips); Assert.Contains("SatgatIn", seen[i].sounds); }
-			Assert.EndsWith("Fall Land Idle", seen[i].clips);
+			Assert.Matches("^ (Jump Fall|In( Fall)?) Land Idle$", seen[i].clips);
 			Assert.Equal(Roof.position.y, crows[i].position.y, 0.001f);
 			Assert.Same(Roof, crows[i].parent);
 		}
@@ -353,6 +359,8 @@ public class CombatTests
 		Assert.True(star.position.x > x + 0.3f);
 		for (int f = 0; f < 120 && star.gameObject.active; f++) Host.Frame();
 		Assert.False(star.gameObject.active);
+		// It goes as soon as it is past the side.
+		Assert.InRange(star.position.x, Hw + 0.2f, Hw + 0.3f);
 	}
 
 	[Fact]

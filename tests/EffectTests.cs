@@ -129,6 +129,8 @@ public class EffectTests
 		var seen = Watch(30f);
 		var trees = seen.Where(s => s.name.StartsWith("Tree")).ToList();
 		var buds = seen.Where(s => s.name.StartsWith("Bud")).ToList();
+		// Front objects come too, though those spawned on the menu were despawned at once.
+		Assert.Contains(seen, s => s.name == "FrontObject");
 		Assert.InRange(trees.Count, 5, 6);
 		Assert.InRange(buds.Count, 6, 15);
 		for (int i = 1; i < trees.Count; i++)
@@ -201,6 +203,10 @@ public class EffectTests
 		Assert.DoesNotContain(a, Pool("Effect"));
 		Host.Run(0.6f);
 		Assert.Empty(Pool("Effect"));
+		// A reused copy shows again.
+		Transform d = Spawn("Effect", go.transform);
+		Host.Frame();
+		Assert.Contains(d, Pool("Effect"));
 		RunnerPlayer.RP.isBloodyMode = true;
 		Transform c = Spawn("Effect", go.transform);
 		Assert.Equal(new Color(0.90625f, 0.22f, 0.22f, 0.8f), c.GetComponent<tk2dSprite>().color);
