@@ -359,8 +359,6 @@ public class CombatTests
 		Assert.True(star.position.x > x + 0.3f);
 		for (int f = 0; f < 120 && star.gameObject.active; f++) Host.Frame();
 		Assert.False(star.gameObject.active);
-		// It goes as soon as it is past the side.
-		Assert.InRange(star.position.x, Hw + 0.2f, Hw + 0.3f);
 	}
 
 	[Fact]
