@@ -59,7 +59,7 @@ public class AttackTriggerSphere : MonoBehaviour {
 		col = (SphereCollider)collider;
 		// Holds the layer index, not a bit mask, because CheckTrigger compares it with
 		// GameObject.layer.
-		layerMask = (LayerMask)LayerMask.NameToLayer("Enemy");
+		layerMask = LayerMask.NameToLayer("Enemy");
 		
 		scaleMax = scaleNormal;
 		tempVector.Set(scaleMax, scaleMax, scaleMax);

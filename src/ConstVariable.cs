@@ -105,7 +105,7 @@ public class ConstVariable : MonoBehaviour {
 		screenHeight = Screen.height;
 		// This is the width/height aspect ratio, not a pixel width. For example, 1280x720 gives
 		// about 1.78.
-		halfWidth = (float)Screen.width / (float)Screen.height;
+		halfWidth = (float)Screen.width / Screen.height;
 		
 		colorBlood = new Color(255f/255f, 51f/255f, 51f/255f, 1f);
 		colorSoul = new Color(0.3569f, 0.9059f, 0.9882f, 1f);
