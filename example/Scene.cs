@@ -107,9 +107,6 @@ public static class Scene
 		star.Effect_HitOutShuriken = Effect("EffectHitOutShuriken", "Effect", 6, 15f);
 
 		GameObject sliceGo = Prefab("LandSlice");
-		var sliceMaterial = new Material();
-		sliceMaterial.mainTexture = new Texture2D(64, 64);
-		sliceGo.AddComponent<Renderer>().material = sliceMaterial;
 		var slice = sliceGo.AddComponent<tk2dSprite>();
 		slice.spriteNames = new[] { "LandLeft_0", "LandRight_0", "LandMiddle_0", "LandMiddle_1", "LandMiddle_2", "LandMiddle_3" };
 		slice.size = new Vector3(0.5f, 1.6f, 0f);

@@ -58,8 +58,6 @@ public class Building : MonoBehaviour
 	
 	void Start () 
 	{
-		Texture texture = Prefab_Sprite.renderer.material.mainTexture;
-		
 		resetPosX = -ConstVariable.halfWidth - 0.35f;
 	
 		trans = transform;
